@@ -60,6 +60,7 @@ namespace Ballochet.Tests
 
         public GameHarness()
         {
+            if (Directory.Exists(SaveFolder)) Directory.Delete(SaveFolder, true);
             Directory.CreateDirectory(SaveFolder);
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", SaveFolder);
             ManualResetEvent objStarted = new ManualResetEvent(false);
