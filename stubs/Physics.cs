@@ -8,7 +8,7 @@ using FarseerPhysics.Dynamics.Contacts;
 namespace FarseerPhysics.Dynamics
 {
     [Flags]
-    public enum Category { None = 0, Cat1 = 1, Cat2 = 2, Cat3 = 4, Cat4 = 8, All = int.MaxValue }
+    public enum Category { None = 0, Cat1 = 1, Cat2 = 2, Cat3 = 4 }
 
     public enum BodyType { Static, Kinematic, Dynamic }
 
@@ -56,7 +56,6 @@ namespace FarseerPhysics.Dynamics
         public BodyType BodyType { get; set; }
         public float Restitution { get; set; }
         public float Friction { get; set; }
-        public Vector2 LinearVelocity { get { return m_vVelocity; } }
 
         public bool IsStatic
         {
@@ -255,7 +254,6 @@ namespace FarseerPhysics.Dynamics.Contacts
         }
 
         public Fixture FixtureA { get { return m_objA.m_objFixture; } }
-        public Fixture FixtureB { get { return m_objB.m_objFixture; } }
         public bool Enabled { get; set; }
 
         float NormalSpeed { get { return Vector2.Dot(m_objB.m_vVelocity - m_objA.m_vVelocity, m_vNormal); } }
