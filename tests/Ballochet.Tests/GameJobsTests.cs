@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using EasyStorage;
-using FarseerPhysics.Dynamics;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Media;
@@ -57,6 +56,23 @@ namespace Ballochet.Tests
             H.Hold(A, false);
             H.Press(B);
             Assert.False(H.On(() => ((Ball)GameHarness.Field(objPlay, "m_objBall")).Active));
+        }
+
+        static void ClearScores()
+        {
+            for (int i = 0; i < 8; i++) { Globals.HighScoreNames[i] = string.Empty; Globals.HighScoreValues[i] = "0"; }
+        }
+
+        /// <summary>
+        /// A game from level 1 with the given score, ended by five misses.
+        /// </summary>
+        void GameOverWithScore(int nScore)
+        {
+            StartPlay();
+            Play objPlay = CurrentPlay;
+            H.On(() => GameHarness.SetField(objPlay, "m_nScore", nScore));
+            for (int i = 0; i < 5; i++) FireAndKill(objPlay);
+            H.Frames(2);
         }
 
         [Fact, Step(1)]
@@ -277,10 +293,7 @@ namespace Ballochet.Tests
         [Fact, Step(9)]
         public void Job08_HighScoresShowNoScoresYetThenTheTableAndBReturns()
         {
-            H.On(() =>
-            {
-                for (int i = 0; i < 8; i++) { Globals.HighScoreNames[i] = string.Empty; Globals.HighScoreValues[i] = "0"; }
-            });
+            H.On(ClearScores);
             H.ToMenu(3);
             H.Press(A);
             Assert.Equal(3, H.On(() => NewMenu.Phase));
@@ -304,18 +317,14 @@ namespace Ballochet.Tests
         {
             H.On(() =>
             {
-                for (int i = 0; i < 8; i++) { Globals.HighScoreNames[i] = string.Empty; Globals.HighScoreValues[i] = "0"; }
+                ClearScores();
                 Globals.HighScoreNames[0] = "ANN";
                 Globals.HighScoreValues[0] = "900";
             });
             Func<bool> asking = () => (bool)GameHarness.Field(H.Game, "m_bAskingForKeyboardInput");
 
             Console.SetIn(new StringReader("A name that is far too long\n"));
-            StartPlay();
-            Play objPlay = CurrentPlay;
-            H.On(() => GameHarness.SetField(objPlay, "m_nScore", 700));
-            for (int i = 0; i < 5; i++) FireAndKill(objPlay);
-            H.Frames(2);
+            GameOverWithScore(700);
             Assert.Equal(700, H.On(() => Globals.Score));
             H.Press(B);
             Assert.True(H.Until(() => !asking(), 120));
@@ -324,11 +333,7 @@ namespace Ballochet.Tests
             Assert.Equal("A name that is ", File.ReadAllLines(SaveFile)[5]);
 
             Console.SetIn(new StringReader("\n"));
-            StartPlay();
-            objPlay = CurrentPlay;
-            H.On(() => GameHarness.SetField(objPlay, "m_nScore", 800));
-            for (int i = 0; i < 5; i++) FireAndKill(objPlay);
-            H.Frames(2);
+            GameOverWithScore(800);
             H.Press(B);
             Assert.True(H.Until(() => !asking() && !Guide.IsVisible, 120));
             Assert.Equal(new[] { "900", "700", "0" }, H.On(() => Globals.HighScoreValues[0..3]));
