@@ -64,13 +64,19 @@ namespace Ballochet
             if (objCurrentGamePadState.Buttons.A == ButtonState.Pressed)
                 m_bAButtonDown = true;
             else if (m_bAButtonDown == true)
+            {
+                m_bAButtonDown = false;
                 return 1;
+            }
 
             // B follows the same press-then-release rule as A, with its own flag.
             if (GamePad.GetState(Globals.PlayerInd).Buttons.B == ButtonState.Pressed)
                 m_bBButtonDown = true;
             else if (m_bBButtonDown == true)
+            {
+                m_bBButtonDown = false;
                 return 1;
+            }
             
             m_objStarWarsScrollingText.Update(objGameTime);
             

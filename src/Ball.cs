@@ -71,9 +71,9 @@ namespace Ballochet
         public void NextBallInSequence()
         {
             m_nBallIndex++;
-            if (m_nBallIndex >= m_nBallFrames[m_nInitialBallIndex])
+            if (m_nBallIndex - m_nInitialBallIndex * 2 >= m_nBallFrames[m_nInitialBallIndex])
             {
-                m_nBallIndex = 0;
+                m_nBallIndex = m_nInitialBallIndex * 2;
             }
         }
 
@@ -145,15 +145,15 @@ namespace Ballochet
             }
 
             m_nBallTime += gameTime.ElapsedGameTime.Milliseconds;
-            // Index 4 is handled by the timed step below; any other index switches between the
-            // even and odd frame.
-            if (m_nBallIndex == 4)
+            // The four-frame fifth type steps through its frames on the timer below; any other
+            // type switches between its even and odd frame.
+            if (m_nInitialBallIndex == 4)
             {
                 if (m_nBallTime >= 500)
                 {
                     m_nBallTime = 0;
-                    Int32 nFrame = m_nBallIndex - m_nInitialBallIndex;
-                    nFrame = (nFrame + 1) & 0xFFF8;
+                    Int32 nFrame = m_nBallIndex - m_nInitialBallIndex * 2;
+                    nFrame = (nFrame + 1) & 0x0003;
                     m_nBallIndex = m_nInitialBallIndex * 2 + nFrame;
                 }
             }

@@ -103,29 +103,17 @@ namespace Ballochet
         public static void Draw(SpriteBatch spriteBatch)
         {
             Color drawColor = Color.White;
-            // The fade also advances here once per Draw call, on top of the timed steps in Update,
-            // so it runs faster at higher frame rates.
+            // The fade advances only in the timed steps in Update; Draw shows the value reached.
             if (m_bFadeIn)
             {
-                m_nFadeValue += 25;
-                if (m_nFadeValue >= 255)
-                {
-                    m_nFadeValue = 255;
-                    m_bFadeIn = false;
-                }
                 // Every channel gets the same value, giving a fade from black and transparent for
                 // sprites drawn with premultiplied alpha.
                 drawColor = new Color(m_nFadeValue, m_nFadeValue, m_nFadeValue, m_nFadeValue);
             }
             else if (m_bFadeOut)
             {
-                m_nFadeValue -= 25;
                 // A fade-out stays on at zero and keeps the cannon invisible until FadingIn or
                 // Init clears it.
-                if (m_nFadeValue <= 0)
-                {
-                    m_nFadeValue = 0;
-                }
                 drawColor = new Color(m_nFadeValue, m_nFadeValue, m_nFadeValue, m_nFadeValue);
             }
 

@@ -30,12 +30,11 @@ namespace Ballochet
             GamePadState gamePadState = GamePad.GetState(Globals.PlayerInd);
             if (gamePadState.Buttons.A == ButtonState.Pressed)
             {
-                // The flag is never cleared, so a reused instance returns 1 at once on its next
-                // Update.
                 m_bAButtonDown = true;
             }
             else if (m_bAButtonDown)
             {
+                m_bAButtonDown = false;
                 return 1;
             }
 

@@ -22,7 +22,7 @@ namespace Ballochet
         }
 
         /// <summary>
-        /// Returns 1 after a full A press and release, 0 otherwise; the flag is never reset.
+        /// Returns 1 after a full A press and release, 0 otherwise; returning 1 clears the flag.
         /// </summary>
         public Int32 Update(GameTime objGameTime)
         {
@@ -33,6 +33,7 @@ namespace Ballochet
             }
             else if (m_bAButtonDown)
             {
+                m_bAButtonDown = false;
                 return 1;
             }
 

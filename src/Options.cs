@@ -33,6 +33,7 @@ namespace Ballochet
             else if (m_bAButtonDown)
             {
                 // No longer pressing A
+                m_bAButtonDown = false;
                 return 1;
             }
 

@@ -70,9 +70,8 @@ namespace Ballochet
             myFont = objContentManager.Load<SpriteFont>(SpriteFontAssetName);
             background = objContentManager.Load<Texture2D>(BackgroundImageAssetName);
 
-            // Both operands are int, so the division truncates before conversion to float: 1280 /
-            // 720 gives 1.
-            float aspectRatio = ScreenWidth / ScreenHeight;
+            // Divided as float, so 1280 / 720 gives 1.78 and not a truncated 1.
+            float aspectRatio = (float)ScreenWidth / ScreenHeight;
             //We are being explicit about initializing our matrix variables, not strictly necessary
             view = Matrix.CreateLookAt(new Vector3(cameraOffset, -0.5f, .9f), new Vector3(cameraOffset, -0.5f, 0), Vector3.Up);
             projection = Matrix.CreatePerspectiveFieldOfView((float)Convert.ToSingle(Math.PI / 3.0), aspectRatio, 1f, 500);

@@ -31,9 +31,10 @@ namespace Ballochet
             this.m_nFieldX = 0;
             this.m_nFieldTime = 0;
 
-            // Clearing the held-A flag means an A press carried over from another screen does not
-            // count as a choice when it is released here.
+            // Clearing the held-A flag, and ignoring A until it is seen released, means an A press
+            // carried over from another screen does not count as a choice when it is released here.
             this.m_bAButtonPressed = false;
+            this.m_bAButtonHeldOver = true;
         }
 
         // Property
@@ -172,18 +173,23 @@ namespace Ballochet
             // choice" and item 0 returns 1.
             if (GamePad.GetState(Globals.PlayerInd).Buttons.A == ButtonState.Pressed)
             {
-                this.m_bAButtonPressed = true;
+                this.m_bAButtonPressed = !this.m_bAButtonHeldOver;
             }
             else if (this.m_bAButtonPressed)
             {
                 this.m_bAButtonPressed = false;
                 return this.m_nSelectedIndex + 1;
             }
+            else
+            {
+                this.m_bAButtonHeldOver = false;
+            }
 
             return 0;
         }
 
         private bool m_bAButtonPressed;
+        private bool m_bAButtonHeldOver;
 
         public void Draw(SpriteBatch spriteBatch)
         {

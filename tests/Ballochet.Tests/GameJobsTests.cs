@@ -145,6 +145,19 @@ namespace Ballochet.Tests
             Assert.Equal((nLives + 1) * 100, H.On(() => (int)GameHarness.Field(objPlay, "m_nScore")));
             Assert.Equal(1, H.On(() => Globals.HighestLevel));
             Assert.Equal(5, H.On(() => LivesIndicator.Lives));
+
+            // each ball shows its own frames: the first ball all four, the third ball both of its two
+            Func<int, bool> showing = n => ((Ball)GameHarness.Field(objPlay, "m_objBall")).Active && (int)GameHarness.Field(GameHarness.Field(objPlay, "m_objBall"), "m_nBallIndex") == n;
+            H.On(() => Cannon.Rotation = 0f);
+            H.Hold(A, true);
+            Assert.True(H.Until(() => showing(11), 200));
+            H.Hold(A, false);
+            H.Press(B);
+            FireAndKill(objPlay);
+            H.Hold(A, true);
+            Assert.True(H.Until(() => showing(5), 200));
+            H.Hold(A, false);
+            H.Press(B);
         }
 
         [Fact, Step(4)]
