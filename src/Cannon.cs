@@ -83,8 +83,8 @@ namespace Ballochet
             set
             {
                 m_fRotation = value;
-                if (m_fRotation > MathHelper.Pi / 2)
-                    m_fRotation = 1.5707964f;
+                if (m_fRotation > MathHelper.PiOver2)
+                    m_fRotation = MathHelper.PiOver2;
                 else if (m_fRotation < 0.0)
                     m_fRotation = 0.0f;
             }
@@ -126,7 +126,7 @@ namespace Ballochet
             int nX = 128 + nWidth / 2;
             // The bar grows upward from above the cannon: at force 4 the top is 641 minus the
             // cannon height minus 400.
-            int nY = 641 - m_objCannon.Height - nHeight; ;
+            int nY = 641 - m_objCannon.Height - nHeight;
             spriteBatch.Draw(m_objGreenBar, new Rectangle(nX, nY, nWidth, nHeight), drawColor);
         }
 

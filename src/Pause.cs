@@ -126,8 +126,8 @@ namespace Ballochet
             {
                 Int32 nWidth = m_objDialog.Width;
                 Int32 nHeight = m_objDialog.Height;
-                Int32 nX = (1280 - nWidth) / 2;
-                Int32 nY = (720 - nHeight) / 2;
+                Int32 nX = (Globals.ScreenWidth - nWidth) / 2;
+                Int32 nY = (Globals.ScreenHeight - nHeight) / 2;
 
                 spriteBatch.Draw(m_objDialog, new Rectangle(nX, nY, nWidth, nHeight), Color.White);
 

@@ -434,8 +434,8 @@ namespace Ballochet
                 // Attribute
                 int nWidth = m_objGameOver.Width;
                 int nHeight = m_objGameOver.Height;
-                int nX = (1280 - nWidth) / 2;
-                int nY = (720 - nHeight) / 2;
+                int nX = (Globals.ScreenWidth - nWidth) / 2;
+                int nY = (Globals.ScreenHeight - nHeight) / 2;
 
                 // Draw the game over screen
                 spriteBatch.Draw(m_objGameOver, new Rectangle(nX, nY, nWidth, nHeight), Color.White);
