@@ -49,7 +49,7 @@ namespace Ballochet
         /// <summary>
         /// Tilt of the text plane: pi/5 radians, 36 degrees.
         /// </summary>
-        float radians = (float)Convert.ToSingle(0.6283185307179586);
+        float radians = (float)(Math.PI / 5.0);
         /// <summary>
         /// Starts at y = 720, the bottom edge of the 1280x720 render target, so the text scrolls up
         /// into view.
@@ -74,7 +74,7 @@ namespace Ballochet
             float aspectRatio = (float)ScreenWidth / ScreenHeight;
             //We are being explicit about initializing our matrix variables, not strictly necessary
             view = Matrix.CreateLookAt(new Vector3(cameraOffset, -0.5f, .9f), new Vector3(cameraOffset, -0.5f, 0), Vector3.Up);
-            projection = Matrix.CreatePerspectiveFieldOfView((float)Convert.ToSingle(Math.PI / 3.0), aspectRatio, 1f, 500);
+            projection = Matrix.CreatePerspectiveFieldOfView((float)(Math.PI / 3.0), aspectRatio, 1f, 500);
             world = Matrix.Identity;
             //We create our RenderTarget2D object without setting its
             //height and width to a power of two value
@@ -148,16 +148,16 @@ namespace Ballochet
                 effect.Texture = rtSprite;
                 //We use our quad in the DrawUserIndexedPrimitives function to draw our effect
 
-                short[] tester = new short[quad.Indexes.Length];
+                short[] shortIndexes = new short[quad.Indexes.Length];
                 // Indexes are copied into a short array on every pass, for the call below.
                 for (int i = 0; i < quad.Indexes.Length; i++)
-                    tester[i] = (short)quad.Indexes[i];
+                    shortIndexes[i] = (short)quad.Indexes[i];
 
                 // Four vertices and two triangles, six indices, make one textured rectangle.
                 device.DrawUserIndexedPrimitives<VertexPositionNormalTexture>(
                                                                           PrimitiveType.TriangleList,
                                                                           quad.Vertices, 0, 4,
-                                                                          tester, 0, 2, VertexPositionNormalTexture.VertexDeclaration);
+                                                                          shortIndexes, 0, 2, VertexPositionNormalTexture.VertexDeclaration);
 
 
             }
