@@ -85,7 +85,7 @@ namespace Ballochet
         public void Init()
         {
             m_nCollisionCounter = 0;
-            Vector2 position = new Vector2((float)m_nX / Globals.MeterInPixels, (float)m_nY / Globals.MeterInPixels);
+            Vector2 position = new Vector2(m_nX / Globals.MeterInPixels, m_nY / Globals.MeterInPixels);
 
             // Radius is 15 pixels converted to metres, density 1.
             m_objBall = BodyFactory.CreateCircle(Globals.world, 15.0f / Globals.MeterInPixels, 1.0f, position);

@@ -250,7 +250,7 @@ namespace Ballochet
                  if (m_nSelection == nIndex)
                  {
                      objSpriteBatch.Draw(m_objSelected[nIndex], new Rectangle(nCurrX, nCurrY, nWidth, nHeight), Color.White);
-                     objSpriteBatch.DrawString(myFont, "" + (nIndex+1), new Vector2((float)(nCurrX + nWidth/2 - 15 - nExtraOffsetX), (float)(nCurrY+nHeight/2-37)), Color.Crimson);
+                     objSpriteBatch.DrawString(myFont, "" + (nIndex+1), new Vector2(nCurrX + nWidth/2 - 15 - nExtraOffsetX, nCurrY+nHeight/2-37), Color.Crimson);
                  }
                  else if (nIndex < Globals.HighestLevel && nIndex < nMaxLevels)
                      objSpriteBatch.Draw(m_objNormal[nIndex], new Rectangle(nCurrX, nCurrY, nWidth, nHeight), Color.White);

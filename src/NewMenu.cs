@@ -283,9 +283,7 @@ namespace Ballochet
             // Example: a 200x60 texture at (320,180) turns about (420,210) with origin (100,30).
             Vector2 objCenter = new Vector2(m_nObjectX[nIndex] + nWidth / 2, m_nObjectY[nIndex] + nHeight / 2);
             Vector2 objOrigin = new Vector2(nWidth / 2, nHeight / 2);
-            float fRotation = 0.0f;
-            fRotation = m_fSelectionRotation;
-            objSpriteBatch.Draw(m_objMenuOptions[nInd], objCenter, null, Color.White, fRotation, objOrigin, 1, SpriteEffects.None, 0f);
+            objSpriteBatch.Draw(m_objMenuOptions[nInd], objCenter, null, Color.White, m_fSelectionRotation, objOrigin, 1, SpriteEffects.None, 0f);
         }
         public static void PurchaseWarning(IAsyncResult Result)
         {
@@ -348,9 +346,8 @@ namespace Ballochet
                     m_bPrompted = false;
                     m_bReadStorage = true;
                 }
-                catch (Exception e)
+                catch (Exception)
                 {
-                    string myError = e.Message.ToString();
                     return 0;
                 }
             }

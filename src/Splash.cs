@@ -28,15 +28,12 @@ namespace Ballochet
 
         public Int32 Update(GameTime objGameTime)
         {
-            Int32 nValue = 0;
-
             // Checked in player order, so if several pads hold A, the lowest index wins.
             for (PlayerIndex index = PlayerIndex.One; index <= PlayerIndex.Four; ++index)
             {
                 GamePadState gamePadState = GamePad.GetState(index);
-                GamePadButtons gamePadButtons = gamePadState.Buttons;
 
-                if (gamePadButtons.A == ButtonState.Pressed)
+                if (gamePadState.Buttons.A == ButtonState.Pressed)
                 {
                     Globals.PlayerInd = index;
                     previousState = GamePad.GetState(index);
@@ -45,8 +42,7 @@ namespace Ballochet
             }
 
             // Returns 1 only after the chosen pad's A was seen pressed and is now released.
-            GamePadButtons gamePadButtons2 = previousState.Buttons;
-            if (gamePadButtons2.A == ButtonState.Pressed)
+            if (previousState.Buttons.A == ButtonState.Pressed)
             {
                 if (GamePad.GetState(Globals.PlayerInd).Buttons.A == ButtonState.Released)
                 {
@@ -54,7 +50,7 @@ namespace Ballochet
                 }
             }
 
-            return nValue;
+            return 0;
         }
 
         public void Draw(SpriteBatch spriteBatch)

@@ -127,8 +127,6 @@ namespace Ballochet
                 this.m_nFrameIndex = (this.m_nFrameIndex + 1) & 3;
             }
 
-            KeyboardState objKeyboardState = Keyboard.GetState();
-
             // Edge-triggered: holding the stick moves one row, not one row per frame. The index
             // wraps at either end.
             if (GamePadUpAndDown.IsItDown())
