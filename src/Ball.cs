@@ -176,13 +176,13 @@ namespace Ballochet
                 return;
             }
 
-            Vector2 origin = m_objBall.Position * Globals.MeterInPixels;
+            Vector2 position = m_objBall.Position * Globals.MeterInPixels;
             Single rotation = m_objBall.Rotation;
             // All ball textures are taken to share the size of the first one for the rotation
             // center.
             Vector2 center = new Vector2(m_objBalls[0].Width / 2f, m_objBalls[0].Height / 2f);
 
-            spriteBatch.Draw(m_objBalls[m_nBallIndex], origin, null, Color.White, rotation, center, 1.0f, SpriteEffects.None, 0.0f);
+            spriteBatch.Draw(m_objBalls[m_nBallIndex], position, null, Color.White, rotation, center, 1.0f, SpriteEffects.None, 0.0f);
         }
     }
 }

@@ -53,7 +53,7 @@ namespace Ballochet
         static bool m_bReadStorage = false;
         static bool m_bPrompted = false;
         static int m_nSelection = 0;
-        static int m_nSelection2 = 0;
+        static int m_nOptionsSelection = 0;
         static int m_nPhase = 0;
         static float m_fSelectionRotation = 0.0f;
         static float m_fRotationDirection = 0.1f;
@@ -92,7 +92,7 @@ namespace Ballochet
                 if (m_bOnlyOptions)
                 {
                     // The cursor starts on SFX, which is options index 0.
-                    m_nSelection2 = 0;
+                    m_nOptionsSelection = 0;
                     MoveRight(0, 19);
                     m_nPhase = 2;
                 }
@@ -217,7 +217,7 @@ namespace Ballochet
                     // texture. Its position and size still come from slot 11.
                     nInd = 12;
                 }
-                if (m_nObjectX[nLoop] + m_objMenuOptions[nLoop].Width / 2 > m_nObjectXStop[nLoop] || nLoop - 9 != m_nSelection2 || m_nPhase != 2)
+                if (m_nObjectX[nLoop] + m_objMenuOptions[nLoop].Width / 2 > m_nObjectXStop[nLoop] || nLoop - 9 != m_nOptionsSelection || m_nPhase != 2)
                 {
                     objSpriteBatch.Draw(m_objMenuOptions[nInd], new Rectangle(m_nObjectX[nLoop], m_nObjectY[nLoop], m_objMenuOptions[nLoop].Width, m_objMenuOptions[nLoop].Height), Color.White);
                 }
@@ -444,7 +444,7 @@ namespace Ballochet
                             }
                             if (m_nSelection == 2)
                             {
-                                m_nSelection2 = 0;
+                                m_nOptionsSelection = 0;
                                 MoveRight(9, 11);
                                 m_nPhase = 2;
                             }
@@ -484,10 +484,10 @@ namespace Ballochet
                             {
                                 SoundEffects.PlayClickSound();
                                 m_bUpOrDown = true;
-                                m_nSelection2--;
-                                if (m_nSelection2 < 0)
+                                m_nOptionsSelection--;
+                                if (m_nOptionsSelection < 0)
                                 {
-                                    m_nSelection2 = 2;
+                                    m_nOptionsSelection = 2;
                                 }
                             }
                         }
@@ -498,10 +498,10 @@ namespace Ballochet
                                 {
                                     SoundEffects.PlayClickSound();
                                     m_bUpOrDown = true;
-                                    m_nSelection2++;
-                                    if (m_nSelection2 > 2)
+                                    m_nOptionsSelection++;
+                                    if (m_nOptionsSelection > 2)
                                     {
-                                        m_nSelection2 = 0;
+                                        m_nOptionsSelection = 0;
                                     }
                                 }
                             }
@@ -530,7 +530,7 @@ namespace Ballochet
                         if (previousState.Buttons.A == ButtonState.Pressed && mPadState.Buttons.A == ButtonState.Released)
                         {
                             previousState = GamePad.GetState(Globals.PlayerInd);
-                            if (m_nSelection2 == 2)
+                            if (m_nOptionsSelection == 2)
                             {
                                 
                                 if (!m_bOnlyOptions)
@@ -545,7 +545,7 @@ namespace Ballochet
                             }
                             else
                             {
-                                if (m_nSelection2 == 1)
+                                if (m_nOptionsSelection == 1)
                                 {
                                     SoundEffects.PlayClickSound();
                                     Globals.MusicOn = !Globals.MusicOn;
@@ -567,7 +567,7 @@ namespace Ballochet
                                 }
                                 else
                                 {
-                                    if (m_nSelection2 == 0)
+                                    if (m_nOptionsSelection == 0)
                                     {
                                         Globals.SoundEffectsOn = !Globals.SoundEffectsOn;
                                         SoundEffects.PlayClickSound();

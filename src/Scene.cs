@@ -671,12 +671,12 @@ namespace Ballochet
                int j = m_nActiveCrates[i * 3 + 0];
                // Crates move under physics, so their positions come from the bodies, converted to
                // pixels and drawn around the texture center; rotation is not applied.
-               Vector2 nOrigin = m_objCrateBodies[i].Position * Globals.MeterInPixels;
-               Vector2 nReference = new Vector2(m_objCrates[j].Width / 2f, 
+               Vector2 objPosition = m_objCrateBodies[i].Position * Globals.MeterInPixels;
+               Vector2 objOrigin = new Vector2(m_objCrates[j].Width / 2f, 
                   m_objCrates[j].Height / 2f);
-               spriteBatch.Draw(m_objCrates[j], nOrigin, null,
+               spriteBatch.Draw(m_objCrates[j], objPosition, null,
                  Color.White, 0,
-                 nReference, 1.0f, SpriteEffects.None, 0);
+                 objOrigin, 1.0f, SpriteEffects.None, 0);
             }
          }
 
