@@ -40,12 +40,12 @@ namespace Ballochet
             int n = 0;
 
             if (c >= 'A' && c <= 'Z')
-                n = c - 65;
+                n = c - 'A';
             else if (c >= 'a' && c <= 'z')
-                n = (c - 97) + 26;
+                n = (c - 'a') + 26;
             else if (c >= '0' && c <= '9')
             {
-                n = (c - 48) + 51;
+                n = (c - '0') + 51;
                 if (c == '0')
                     n = 61; // 0 comes after 9 in the chart
             }
